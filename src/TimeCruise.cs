@@ -55,7 +55,7 @@ namespace PanTiltCruise
                 }
 
                 // Each pass waits two more seconds, so a cruise-only pass takes about four seconds
-                // and a pass doing both takes about eight.
+                // and a pass doing both takes about six.
                 Thread.Sleep(2000);
             }
         }
@@ -149,9 +149,12 @@ namespace PanTiltCruise
 
         public bool Stop()
         {
-            // Aborting can end the thread between PanRight and PTZStop, leaving the camera moving.
             if (!(threadCruiseAnalyze == null || !threadCruiseAnalyze.IsAlive))
+            {
                 threadCruiseAnalyze.Abort();
+                threadCruiseAnalyze.Join();
+                PTZStop();
+            }
             return true;
         }
 
