@@ -137,7 +137,7 @@ namespace PanTiltCruise
 
         public bool Start()
         {
-            if (!(threadCruiseAnalyze != null && threadCruiseAnalyze.IsAlive))
+            if (!IsStarted)
             {
                 // A new thread is created only when none is alive; a finished thread cannot be
                 // restarted, so the old one is replaced.
@@ -149,7 +149,7 @@ namespace PanTiltCruise
 
         public bool Stop()
         {
-            if (!(threadCruiseAnalyze == null || !threadCruiseAnalyze.IsAlive))
+            if (IsStarted)
             {
                 threadCruiseAnalyze.Abort();
                 threadCruiseAnalyze.Join();
