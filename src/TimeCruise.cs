@@ -160,10 +160,9 @@ namespace PanTiltCruise
 
         public bool SetValue(string key, object value)
         {
-            var type = this.GetType();
             // Lookup is by public property name and is case-sensitive; setter-only properties such
             // as ScriptCallFucntion can be set here, but GetValue on them throws.
-            var property = type.GetProperty(key);
+            var property = GetType().GetProperty(key);
 
             if (property != null)
             {
@@ -177,8 +176,7 @@ namespace PanTiltCruise
 
         public object GetValue(string key)
         {
-            var type = this.GetType();
-            var property = type.GetProperty(key);
+            var property = GetType().GetProperty(key);
 
             if (property != null)
                 return property.GetValue(this, null);
